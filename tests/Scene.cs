@@ -84,7 +84,7 @@ public class Scene
 			shown[label] = label.text;
 			if (label.text != "")
 			{
-				lines.Add($"{Time.time,6:0.0}s {indent}{c.name}: {label.text.Replace("\n", " ")}");
+				lines.Add($"{Time.time,6:0.0}s {indent}{c.gameObject.name}: {label.text.Replace("\n", " ")}");
 			}
 		}
 	}

@@ -529,7 +529,7 @@ namespace Yandere
 					}
 				}
 				// Main.Toilet01 and Toilet02 hold the owner's no, with -1 meaning free; claiming
-				// writes no here and this method never writes -1 back.
+				// writes no here, and leaving the stall writes -1 back.
 				while (!isDead)
 				{
 					if (Main.Toilet01 == -1)
@@ -594,6 +594,14 @@ namespace Yandere
 						showTalkText("すっきり");
 					}
 					emotion += 10f;
+					if (Main.Toilet01 == no)
+					{
+						Main.Toilet01 = -1;
+					}
+					if (Main.Toilet02 == no)
+					{
+						Main.Toilet02 = -1;
+					}
 					goal = toilet03;
 					calcPath();
 					isGoal = (isGoal2 = false);
@@ -654,9 +662,8 @@ namespace Yandere
 					{
 						isCrouch = false;
 					}
-					// Subtracts only one frame's deltaTime per 0.2 s wait, so the timer runs much
-					// slower than real time.
-					communicateTimer -= Time.deltaTime;
+					// Each pass takes off the 0.2 s that it waits.
+					communicateTimer -= 0.2f;
 					if (communicateTimer <= 0f)
 					{
 						break;
@@ -712,7 +719,7 @@ namespace Yandere
 					{
 						isCrouch = false;
 					}
-					communicateTimer -= Time.deltaTime;
+					communicateTimer -= 0.3f;
 					if (communicateTimer <= 0f)
 					{
 						break;

@@ -52,6 +52,93 @@ namespace Yandere
 		private NavMeshPath path = new NavMeshPath();
 		private int index;
 
+		private void Start()
+		{
+			main = GameObject.Find("/Main").GetComponent<Main>();
+			shop = GameObject.Find("shop");
+			cafe = GameObject.Find("cafe");
+			toilet03 = GameObject.Find("toilet03");
+			anim = GetComponent<Animator>();
+			audioSource = GetComponent<AudioSource>();
+			talkLabel = makeLabel("talk");
+			pointLabel = makeLabel("point");
+		}
+
+		private Text makeLabel(string name)
+		{
+			GameObject o = new GameObject(name);
+			o.transform.SetParent(transform);
+			o.transform.localPosition = Vector3.up * 2f;
+			return o.AddComponent<Text>();
+		}
+
+		/// <summary>
+		/// Starts a requested state (state set with newGoalTanomu, as each state does when it
+		/// ends), then walks the path toward goal, or toward character goalNo when there is none.
+		/// </summary>
+		private void Update()
+		{
+			if (newGoalTanomu)
+			{
+				newGoalTanomu = false;
+				goalBias = Vector3.zero;
+				switch (state)
+				{
+					case 17:
+						goal = shop;
+						calcPath();
+						StartCoroutine(stateMonemoney());
+						break;
+					case 25:
+						goal = shop;
+						calcPath();
+						StartCoroutine(stateC2501());
+						break;
+					case 18:
+						goal = toilet03;
+						goalBias = UnityEngine.Random.Range(-0.5f, 0.5f) * toilet03.transform.right;
+						calcPath();
+						StartCoroutine(stateC2502());
+						break;
+					case 20:
+						calcPath();
+						StartCoroutine(stateCommunicate());
+						break;
+					default:
+						isGoal = true;
+						break;
+				}
+			}
+			if (isDead || wait || isGoal || isGoal2 || (!goal && goalNo < 0))
+			{
+				return;
+			}
+			Vector3 target = goal ? goal.transform.position + goalBias : Main.ch[goalNo].transform.position;
+			if (Vector3.Distance(transform.position, target) < (goal ? 0.5f : 1.5f))
+			{
+				isGoal = true;
+				anim.SetFloat("speed", 0f);
+				return;
+			}
+			if (index >= path.corners.Length)
+			{
+				isGoal2 = true;
+				anim.SetFloat("speed", 0f);
+				return;
+			}
+			Vector3 corner = path.corners[index];
+			float step = Time.deltaTime * speed * Main.speed2 * Main.speed4;
+			if (Vector3.Distance(transform.position, corner) <= step)
+			{
+				transform.position = corner;
+				index++;
+				return;
+			}
+			Vector3 dir = (corner - transform.position).normalized;
+			transform.SetPositionAndRotation(transform.position + dir * step, Quaternion.LookRotation(new Vector3(dir.x, 0, dir.z)));
+			anim.SetFloat("speed", speed);
+		}
+
 		public bool isFoods(GameObject o)
 		{
 			return foods.Contains(o.name);
