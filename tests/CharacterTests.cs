@@ -5,13 +5,6 @@ using Yandere;
 
 public class CharacterTests
 {
-	private static void Request(Character c, int state, int goalNo = -1)
-	{
-		c.state = state;
-		c.goalNo = goalNo;
-		c.newGoalTanomu = true;
-	}
-
 	private static void AssertSaid(Scene scene, string line) => Assert.Contains(scene.lines, l => l.EndsWith(line));
 
 	private static Character Hungry(Scene scene, int no, int money)
@@ -29,7 +22,7 @@ public class CharacterTests
 		scene.characters[0].transform.position = new Vector3(6, 0, 1);
 		Main.shopperNo = 0;
 		Character buyer = Hungry(scene, 1, 130);
-		Request(buyer, 17);
+		Scene.Request(buyer, 17);
 		scene.Run(90);
 		AssertSaid(scene, "character1: これください");
 		AssertSaid(scene, "character1: ごちそうさま！");
@@ -49,7 +42,7 @@ public class CharacterTests
 		Character buyer = scene.characters[1];
 		buyer.money = money;
 		buyer.hungry = hungry;
-		Request(buyer, 17);
+		Scene.Request(buyer, 17);
 		scene.Run(30);
 		AssertSaid(scene, "character1: " + line);
 		Assert.Equal(money, buyer.money);
@@ -65,7 +58,7 @@ public class CharacterTests
 		EngineLoop.Step();
 		buyer.itemEquipRightHand(bread);
 		buyer.holdItem = bread;
-		Request(buyer, 17);
+		Scene.Request(buyer, 17);
 		scene.Run(30);
 		AssertSaid(scene, "character1: ごちそうさま！");
 		Assert.True(bread == null && buyer.holdItem == null);
@@ -79,7 +72,7 @@ public class CharacterTests
 		Scene scene = new Scene(2);
 		Character buyer = Hungry(scene, 1, 200);
 		Random.InitState(5);  // a seed that takes the 40% café branch
-		Request(buyer, 17);
+		Scene.Request(buyer, 17);
 		scene.Run(60);
 		AssertSaid(scene, "character1: -150円");
 		Assert.Equal(50, buyer.money);
@@ -93,7 +86,7 @@ public class CharacterTests
 	{
 		Scene scene = new Scene(1);
 		Character buyer = Hungry(scene, 0, 130);
-		Request(buyer, 25);
+		Scene.Request(buyer, 25);
 		scene.Run(90);
 		AssertSaid(scene, "character0: -120円");
 		AssertSaid(scene, "character0: ごちそうさま！");
@@ -109,8 +102,8 @@ public class CharacterTests
 		Scene scene = new Scene(2);
 		Character counter = Hungry(scene, 0, 130), carrier = Hungry(scene, 1, 130);
 		counter.type = 45;
-		Request(counter, 25);
-		Request(carrier, 25);
+		Scene.Request(counter, 25);
+		Scene.Request(carrier, 25);
 		scene.Run(90);
 		Assert.Equal(0, counter.state);
 		Assert.Equal(10, counter.hungry);
@@ -126,7 +119,7 @@ public class CharacterTests
 		Scene scene = new Scene(1);
 		Character c = scene.characters[0];
 		c.urine = 90;
-		Request(c, 18);
+		Scene.Request(c, 18);
 		scene.Run(40);
 		AssertSaid(scene, "character0: すっきり");
 		Assert.Equal(0, c.urine);
@@ -142,7 +135,7 @@ public class CharacterTests
 		foreach (Character c in scene.characters)
 		{
 			c.urine = c.no < 4 ? 90 : 50;
-			Request(c, 18);
+			Scene.Request(c, 18);
 		}
 		scene.Run(80);
 		AssertSaid(scene, ": 早く出ろー");
@@ -157,7 +150,7 @@ public class CharacterTests
 		Scene scene = new Scene(2);
 		Character leader = scene.characters[0], follower = scene.characters[1];
 		leader.transform.position = new Vector3(8, 0, -1);
-		Request(follower, 20, 0);
+		Scene.Request(follower, 20, 0);
 		scene.Run(10);
 		Assert.InRange(follower.getDistance(0), 1f, 2f);
 		leader.transform.position = new Vector3(-8, 0, -1);

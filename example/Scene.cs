@@ -57,6 +57,14 @@ public class Scene
 		}).ToArray();
 	}
 
+	/// <summary>A player's request: the state to start, and for state 20 whom to go along with.</summary>
+	public static void Request(Character c, int state, int goalNo = -1)
+	{
+		c.state = state;
+		c.goalNo = goalNo;
+		c.newGoalTanomu = true;
+	}
+
 	private static GameObject Place(string name, float x, float z)
 	{
 		GameObject o = new GameObject(name);
