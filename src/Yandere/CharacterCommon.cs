@@ -28,7 +28,7 @@ namespace Yandere
 		public int lookTarget = -1;             //the character its head looks at
 		public bool isDead;
 		public bool newGoalTanomu;              //a request: start the state set in state
-		public bool isGoal = true;             //stands still until a state sets off
+		public bool isGoal = true;              //stands still until a state sets off
 		public bool isGoal2;                    //the path ran out before the goal
 		public bool isSitdown;
 		public bool wait;

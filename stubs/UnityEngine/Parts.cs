@@ -8,13 +8,12 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public void SetBool(string name, bool value) => bools[name] = value;
 		public void SetTrigger(string name) => bools[name] = true;
-		public void SetFloat(string name, float value) => floats[name] = value;
+		/// <summary>Nothing reads a float back here.</summary>
+		public void SetFloat(string name, float value) { }
 		public bool GetBool(string name) => bools.GetValueOrDefault(name);
-		public float GetFloat(string name) => floats.GetValueOrDefault(name);
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo();
 	}
 
