@@ -36,10 +36,10 @@ c[3].itemEquipRightHand(bread);
 c[3].holdItem = bread;
 c[3].ItemDrop();
 cat.carry(5);
-scene.lines.Add($"{Time.time,6:0.0}s player: character6 throws a ball for the dog, character3 drops bread for the goat, character5 carries the cat");
+scene.Say("player", "character6 throws a ball for the dog, character3 drops bread for the goat, character5 carries the cat");
 scene.Run(40);
 cat.drop(5);
-scene.lines.Add($"{Time.time,6:0.0}s player: character5 sets the cat down");
+scene.Say("player", "character5 sets the cat down");
 scene.Run(80);
 
 scene.lines.ForEach(Console.WriteLine);

@@ -92,8 +92,14 @@ public class Scene
 			shown[label] = label.text;
 			if (label.text != "")
 			{
-				lines.Add($"{Time.time,6:0.0}s {indent}{c.gameObject.name}: {label.text.Replace("\n", " ")}");
+				Say(indent + c.gameObject.name, label.text.Replace("\n", " "));
 			}
 		}
+	}
+
+	/// <summary>Notes a line with the game time and who says it.</summary>
+	public void Say(string who, string text)
+	{
+		lines.Add($"{Time.time,6:0.0}s {who}: {text}");
 	}
 }
