@@ -32,6 +32,7 @@ namespace Yandere
         public bool wait;               //待つ
         public AudioSource audioSource; //オーディオソース
         private GameObject holdItem;    //持ったアイテム
+        private bool isEat;             //食事中
 
         /// <summary>
         /// 最初に一度だけ呼ばれるメソッド.
@@ -39,10 +40,11 @@ namespace Yandere
         private void Start()
         {
             // Without a scene object at /Main the animal stays inert: agent, path and the state
-            // coroutine are never set up.
+            // coroutine are never set up, and Update is switched off.
             if (GameObject.Find("/Main")) {
                 main = GameObject.Find("/Main").GetComponent<Main>();
             } else {
+                enabled = false;
                 return;
             }
 
@@ -124,7 +126,7 @@ namespace Yandere
                         transform.position = ch.throwedItem.transform.position;
                         if (ch.isFoods(ch.throwedItem)) {
                             // Eat destroys the item later, so throwedItem is left set until then;
-                            // isGoal stays true and blocks the state loop meanwhile.
+                            // isEat holds the state loop meanwhile, so isGoal stays true.
                             StartCoroutine(Eat(ch.throwedItem));
                             return;
                         } else {
@@ -230,6 +232,7 @@ namespace Yandere
         /// </summary>
         private IEnumerator Eat(GameObject o)
         {
+            isEat = true;
             eatAnim();
             // Waits are divided by Main.speed4, so a larger value shortens them; zero would give
             // an infinite wait.
@@ -238,6 +241,7 @@ namespace Yandere
             o = null;
             idleAnim();
             yield return new WaitForSeconds(Random.Range(2f, 4f) / Main.speed4);
+            isEat = false;
         }
 
         /// <summary>
@@ -252,7 +256,7 @@ namespace Yandere
 
             while (true) {
 
-                while (wait) {
+                while (wait || isEat) {
                     yield return null;
                 }
 
