@@ -158,7 +158,13 @@ public class CharacterTests
 		AssertSaid(scene, "character1: 待ってよ");
 		Assert.InRange(follower.getDistance(0), 1f, 2f);
 		Assert.Equal(20, follower.state);
-		scene.Run(45);
+		// The scene's seed draws a follow of under 40 s; time spent chasing a partner who keeps
+		// moving off counts as much as time beside it, so all is over by 45 s.
+		for (int i = 0; i < 4; i++)
+		{
+			leader.transform.position = new Vector3(i % 2 == 0 ? 8 : -8, 0, -1);
+			scene.Run(5);
+		}
 		Assert.Equal(0, follower.state);
 	}
 }
