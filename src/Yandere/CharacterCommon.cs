@@ -113,8 +113,7 @@ namespace Yandere
 			{
 				return;
 			}
-			Vector3 target = goal ? goal.transform.position + goalBias : Main.ch[goalNo].transform.position;
-			if (Vector3.Distance(transform.position, target) < (goal ? 0.5f : 1.5f))
+			if (Vector3.Distance(transform.position, goalPosition()) < (goal ? 0.5f : 1.5f))
 			{
 				isGoal = true;
 				anim.SetFloat("speed", 0f);
@@ -291,12 +290,16 @@ namespace Yandere
 		}
 
 		/// <summary>
-		/// A path to goal + goalBias, or to character goalNo when there is no goal.
+		/// Where the walk goes: goal + goalBias, or character goalNo when there is no goal.
 		/// </summary>
+		private Vector3 goalPosition()
+		{
+			return goal ? goal.transform.position + goalBias : Main.ch[goalNo].transform.position;
+		}
+
 		public void calcPath()
 		{
-			Vector3 to = goal ? goal.transform.position + goalBias : Main.ch[goalNo].transform.position;
-			NavMesh.CalculatePath(transform.position, to, NavMesh.AllAreas, path);
+			NavMesh.CalculatePath(transform.position, goalPosition(), NavMesh.AllAreas, path);
 			index = 0;
 		}
 	}
