@@ -345,7 +345,7 @@ namespace Yandere
             // The agent is enabled only around path calculation; movement is done by hand in
             // Update, not by the agent.
             agent.enabled = true;
-            NavMesh.CalculatePath(transform.position, goalPos, -1, path);
+            NavMesh.CalculatePath(transform.position, goalPos, NavMesh.AllAreas, path);
             agent.enabled = false;
 
             // Restart at the first corner of the new path.
