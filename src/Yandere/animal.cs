@@ -361,7 +361,7 @@ namespace Yandere
             Vector3 pos = Vector3.zero;
             NavMeshHit hit = new NavMeshHit();
 
-            var mas = transform.position;
+            var startPos = transform.position;
 
             for (int i = 0; i < 20; i++) {
                 pos = transform.position;
@@ -371,7 +371,7 @@ namespace Yandere
                 pos += Vector3.right * Random.Range(-dis, dis);
                 pos += Vector3.up * Random.Range(-dis, dis);
 
-                if (Vector3.Distance(mas, pos) < dis * 0.5f) {
+                if (Vector3.Distance(startPos, pos) < dis * 0.5f) {
                     continue;
                 }
 
