@@ -160,15 +160,15 @@ namespace Yandere
 					// Money moves from buyer to shopper, so the total held by both stays the same.
 					Main.chcc[Main.shopperNo].money += 120;
 					money -= 120;
-					int no = 0;
+					int foodNo = 0;
 					// Retries until isBuyFood accepts an index; if it accepts none for every index
 					// this loop never ends.
 					do
 					{
-						no = UnityEngine.Random.Range(0, foods.Length);
+						foodNo = UnityEngine.Random.Range(0, foods.Length);
 					}
-					while (!isBuyFood(no));
-					GameObject o = UnityEngine.Object.Instantiate((GameObject)Resources.Load("foods/" + foods[no]), shop.transform.position + Vector3.up * 0.5f, Quaternion.identity);
+					while (!isBuyFood(foodNo));
+					GameObject o = UnityEngine.Object.Instantiate((GameObject)Resources.Load("foods/" + foods[foodNo]), shop.transform.position + Vector3.up * 0.5f, Quaternion.identity);
 					// Strips the "(Clone)" suffix Unity adds on Instantiate so the name matches
 					// the foods entry.
 					o.name = o.name.Replace("(Clone)", string.Empty);
