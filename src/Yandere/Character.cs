@@ -433,7 +433,7 @@ namespace Yandere
 				}
 				// Eats there only when the point's name contains "sofa"; otherwise the food stays
 				// in hand and the state still switches to 24.
-				if ((bool)goal && goal.name.IndexOf("sofa") >= 0)
+				if (goal && goal.name.IndexOf("sofa") >= 0)
 				{
 					base.transform.position = goal.transform.position;
 					base.transform.rotation = goal.transform.rotation;
@@ -630,11 +630,11 @@ namespace Yandere
 		{
 			float communicateTimer = UnityEngine.Random.Range(30f, 60f);
 			showTalkText("OK");
-			if ((bool)anim)
+			if (anim)
 			{
 				anim.SetBool("SitDown", false);
 			}
-			if ((bool)anim)
+			if (anim)
 			{
 				anim.SetBool("SitDown2", false);
 			}
