@@ -580,7 +580,7 @@ namespace Yandere
 					isSitdown = true;
 					yield return new WaitForSeconds(UnityEngine.Random.Range(6f, 12f) / Main.speed4);
 					// Shows the amount relieved before it is cleared, e.g. urine 93.4 shows "-93".
-					pointText(string.Concat("-", urine.ToString("0"), string.Empty), Color.white);
+					pointText("-" + urine.ToString("0"), Color.white);
 					urine = 0f;
 					playSound(main.se12);
 					anim.SetBool("SitDown", false);
